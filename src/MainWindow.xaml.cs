@@ -568,6 +568,7 @@ namespace Timer
             SwitchTopMost();
             Timer.Start();
             TimeIsUp = false;
+            TimeStop = false;
             BSS.Content = "Stop";
             Breset.Visibility = Visibility.Visible;
             CBTopMost.IsEnabled = true;
@@ -591,12 +592,15 @@ namespace Timer
 
         private void SwitchTopMost()
         {
-            // This only ever turns Topmost on. An unset TopMost setting leaves the current window
-            // state as it is.
             if (TimerConfig.TopMost)
             {
                 CBTopMost.IsChecked = true;
                 Topmost = true;
+            }
+            else
+            {
+                CBTopMost.IsChecked = false;
+                Topmost = false;
             }
         }
 
@@ -632,16 +636,15 @@ namespace Timer
                     {
                         Hours--;
                         Minutes = 59;
-                        // Setting 60 rather than 59 lets the next tick's decrement land on 59 and
-                        // refresh the display. This borrow tick itself does not call Update, so
-                        // the shown time holds for one extra tick.
-                        Seconds = 60;
+                        Seconds = 59;
+                        Update();
                     }
                 }
                 else
                 {
                     Minutes--;
-                    Seconds = 60;
+                    Seconds = 59;
+                    Update();
                 }
             }
             else
