@@ -411,6 +411,12 @@ namespace Timer
             UpdatePage();
         }
 
+        private void TBother_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            CurrentPage = 1;
+            UpdatePage();
+        }
+
         private void RBNormalMode_Checked(object sender, RoutedEventArgs e)
         {
             TimerConfig.NormalMode = true;
