@@ -51,12 +51,12 @@ namespace Timer {
 				TimerConfig.Minutes = Convert.ToByte(TBminutes.Text);
 				TimerConfig.Seconds = Convert.ToByte(TBseconds.Text);
 
-				// A value of exactly 60 passes unchanged. Only 61 to 255 become 59.
-				if(TimerConfig.Minutes > 60){ //Проверяем, не выше ли 60 минут
+				// Any value from 60 to 255 becomes 59.
+				if(TimerConfig.Minutes > 59){ //Проверяем, не выше ли 59 минут
 					TimerConfig.Minutes = 59; //Если выше, то устанавливаем 59
 				}
 
-				if(TimerConfig.Seconds > 60){ //Проверяем, не выше ли 60 секунд
+				if(TimerConfig.Seconds > 59){ //Проверяем, не выше ли 59 секунд
 					TimerConfig.Seconds = 59; //Если выше, то устанавливаем 59
 				}
 
@@ -212,6 +212,7 @@ namespace Timer {
 					// The main window is hidden first, then the timer window is shown, and the
 					// polling timer starts so the main window can come back.
 					TW.Show(); //Вызываем окно таймера
+					Timer.Tick -= new EventHandler(TimeTick); //убираем прошлый обработчик, чтобы они не копились
 					Timer.Tick += new EventHandler(TimeTick); //говорим таймеру, что он должен делать по таймеру
 					Timer.Interval = new TimeSpan(0, 0, 1); //говорим интервал таймера
 					Timer.Start(); //Запускаем таймер
@@ -680,8 +681,7 @@ namespace Timer
 
         private void Reset()
         {
-            // A new TimeTick handler is subscribed on every call, while TimeTick only stops the
-            // timer and never unsubscribes.
+            Time.Tick -= new EventHandler(TimeTick);
             Time.Tick += new EventHandler(TimeTick);
             Time.Interval = new TimeSpan(0, 0, 1);
             Timer.Stop();
